@@ -1,0 +1,538 @@
+// Stand-in for Unity's runtime services (UnityEngine) for this project, not the engine: time, input, screen, application, logging, prefs and resources, fed by the host.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+    public sealed class RangeAttribute : Attribute
+    {
+        public readonly float min;
+        public readonly float max;
+
+        public RangeAttribute(float min, float max)
+        {
+            this.min = min;
+            this.max = max;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExecuteInEditMode : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class AddComponentMenu : Attribute
+    {
+        public AddComponentMenu(string menuName)
+        {
+            componentMenu = menuName;
+        }
+
+        public string componentMenu { get; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0;
+        public Type m_Type1;
+
+        public RequireComponent(Type requiredComponent)
+        {
+            m_Type0 = requiredComponent;
+        }
+
+        public RequireComponent(Type requiredComponent, Type requiredComponent2)
+        {
+            m_Type0 = requiredComponent;
+            m_Type1 = requiredComponent2;
+        }
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Backspace = 8,
+        Tab = 9,
+        Return = 13,
+        Escape = 27,
+        Space = 32,
+        Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52,
+        Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
+        A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105,
+        J = 106, K = 107, L = 108, M = 109, N = 110, O = 111, P = 112, Q = 113, R = 114,
+        S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
+        Delete = 127,
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
+        F1 = 282, F2 = 283, F3 = 284, F4 = 285, F5 = 286, F6 = 287,
+        F7 = 288, F8 = 289, F9 = 290, F10 = 291, F11 = 292, F12 = 293,
+        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306,
+        RightAlt = 307, LeftAlt = 308,
+        Menu = 319,
+        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+    }
+
+    public enum TouchPhase
+    {
+        Began = 0,
+        Moved = 1,
+        Stationary = 2,
+        Ended = 3,
+        Canceled = 4
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static class Time
+    {
+        public static float time { get; internal set; }
+        public static float deltaTime { get; internal set; }
+        public static float fixedDeltaTime { get; internal set; } = 0.02f;
+        public static float realtimeSinceStartup { get; internal set; }
+        public static float timeSinceLevelLoad { get; internal set; }
+        public static int frameCount { get; internal set; }
+        public static float timeScale { get; internal set; } = 1f;
+    }
+
+    public static class Input
+    {
+        internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
+        internal static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
+        internal static Vector3 mousePos;
+        internal static readonly List<Touch> touchList = new List<Touch>();
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return keysDown.Contains(key);
+        }
+
+        public static bool GetKey(KeyCode key)
+        {
+            return keysHeld.Contains(key) || keysDown.Contains(key);
+        }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return button >= 0 && button < 3 && mouseDown[button];
+        }
+
+        public static bool GetMouseButton(int button)
+        {
+            return button >= 0 && button < 3 && (mouseHeld[button] || mouseDown[button]);
+        }
+
+        public static bool GetMouseButtonUp(int button)
+        {
+            return button >= 0 && button < 3 && mouseUp[button];
+        }
+
+        public static Vector3 mousePosition
+        {
+            get { return mousePos; }
+        }
+
+        public static int touchCount
+        {
+            get { return touchList.Count; }
+        }
+
+        public static Touch[] touches
+        {
+            get { return touchList.ToArray(); }
+        }
+
+        public static Touch GetTouch(int index)
+        {
+            return touchList[index];
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; internal set; } = 1920;
+        public static int height { get; internal set; } = 1080;
+        public static float dpi { get; internal set; } = 96f;
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16
+    }
+
+    public static class Application
+    {
+        internal static bool quitRequested;
+
+        public static bool isEditor { get; internal set; }
+        public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.LinuxPlayer;
+
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        public static string dataPath
+        {
+            get { return AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar); }
+        }
+
+        public static string persistentDataPath
+        {
+            get { return Directory.GetCurrentDirectory(); }
+        }
+
+        public static void OpenURL(string url)
+        {
+            Debug.Log("Open URL: " + url);
+        }
+
+        public static void Quit()
+        {
+            Debug.Log("Application quit");
+            quitRequested = true;
+        }
+
+        public static void LoadLevelAdditive(string name)
+        {
+            SceneManagement.SceneManager.LoadScene(name, SceneManagement.LoadSceneMode.Additive);
+        }
+    }
+
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4
+    }
+
+    public interface ILogHandler
+    {
+        void LogFormat(LogType logType, Object context, string format, params object[] args);
+        void LogException(Exception exception, Object context);
+    }
+
+    internal sealed class ConsoleLogHandler : ILogHandler
+    {
+        public void LogFormat(LogType logType, Object context, string format, params object[] args)
+        {
+            Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, format, args));
+        }
+
+        public void LogException(Exception exception, Object context)
+        {
+            Console.Error.WriteLine(exception);
+        }
+    }
+
+    public class Logger
+    {
+        internal Logger()
+            : this(Debug.defaultLogHandler)
+        {
+        }
+
+        public Logger(ILogHandler logHandler)
+        {
+            this.logHandler = logHandler;
+        }
+
+        public ILogHandler logHandler { get; set; }
+
+        // Unity hands the handler the message already as text: "Null" for null, numbers invariant.
+        public void Log(LogType logType, object message)
+        {
+            string text = message == null ? "Null"
+                : message is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture)
+                : message.ToString();
+            logHandler.LogFormat(logType, null, "{0}", text);
+        }
+
+        public void LogException(Exception exception)
+        {
+            logHandler.LogException(exception, null);
+        }
+    }
+
+    public static class Debug
+    {
+        internal static readonly ILogHandler defaultLogHandler = new ConsoleLogHandler();
+
+        public static Logger logger = new Logger(defaultLogHandler);
+
+        public static void Log(object message)
+        {
+            logger.Log(LogType.Log, message);
+        }
+
+        public static void LogWarning(object message)
+        {
+            logger.Log(LogType.Warning, message);
+        }
+
+        public static void LogError(object message)
+        {
+            logger.Log(LogType.Error, message);
+        }
+
+        public static void LogException(Exception exception)
+        {
+            logger.LogException(exception);
+        }
+    }
+
+    public static class PlayerPrefs
+    {
+        private const string FileName = "PlayerPrefs.txt";
+        private static Dictionary<string, string> values;
+
+        private static Dictionary<string, string> Values
+        {
+            get
+            {
+                if (values == null)
+                {
+                    values = new Dictionary<string, string>();
+                    if (File.Exists(FileName))
+                    {
+                        foreach (string line in File.ReadAllLines(FileName))
+                        {
+                            int tab = line.IndexOf('\t');
+                            if (tab > 0)
+                            {
+                                values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
+                            }
+                        }
+                    }
+                }
+                return values;
+            }
+        }
+
+        internal static void Reload()
+        {
+            values = null;
+        }
+
+        public static bool HasKey(string key)
+        {
+            return Values.ContainsKey(key);
+        }
+
+        public static int GetInt(string key)
+        {
+            return GetInt(key, 0);
+        }
+
+        public static int GetInt(string key, int defaultValue)
+        {
+            return Values.TryGetValue(key, out string s) && int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : defaultValue;
+        }
+
+        public static void SetInt(string key, int value)
+        {
+            Set(key, value.ToString(CultureInfo.InvariantCulture));
+        }
+
+        public static float GetFloat(string key)
+        {
+            return GetFloat(key, 0f);
+        }
+
+        public static float GetFloat(string key, float defaultValue)
+        {
+            return Values.TryGetValue(key, out string s) && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
+        }
+
+        public static void SetFloat(string key, float value)
+        {
+            Set(key, value.ToString("R", CultureInfo.InvariantCulture));
+        }
+
+        public static string GetString(string key)
+        {
+            return GetString(key, string.Empty);
+        }
+
+        public static string GetString(string key, string defaultValue)
+        {
+            return Values.TryGetValue(key, out string s) ? s : defaultValue;
+        }
+
+        public static void SetString(string key, string value)
+        {
+            Set(key, value ?? string.Empty);
+        }
+
+        public static void DeleteKey(string key)
+        {
+            Values.Remove(key);
+            Save();
+        }
+
+        public static void DeleteAll()
+        {
+            Values.Clear();
+            Save();
+        }
+
+        public static void Save()
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (KeyValuePair<string, string> kv in Values)
+            {
+                sb.Append(Escape(kv.Key)).Append('\t').Append(Escape(kv.Value)).Append('\n');
+            }
+            File.WriteAllText(FileName, sb.ToString());
+        }
+
+        private static void Set(string key, string value)
+        {
+            Values[key] = value;
+            Save();
+        }
+
+        private static string Escape(string s)
+        {
+            return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
+        }
+
+        private static string Unescape(string s)
+        {
+            if (s.IndexOf('\\') < 0)
+            {
+                return s;
+            }
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < s.Length; i++)
+            {
+                char c = s[i];
+                if (c == '\\' && i + 1 < s.Length)
+                {
+                    char n = s[++i];
+                    sb.Append(n == 't' ? '\t' : n == 'n' ? '\n' : n == 'r' ? '\r' : n);
+                }
+                else
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
+        }
+    }
+
+    public static class QualitySettings
+    {
+        private static int level = 3;
+
+        public static string[] names
+        {
+            get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; }
+        }
+
+        public static int GetQualityLevel()
+        {
+            return level;
+        }
+
+        public static void SetQualityLevel(int index)
+        {
+            SetQualityLevel(index, true);
+        }
+
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges)
+        {
+            level = Math.Clamp(index, 0, 5);
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        public TextAsset()
+            : this(string.Empty)
+        {
+        }
+
+        public TextAsset(string text)
+        {
+            this.text = text ?? string.Empty;
+            bytes = Encoding.UTF8.GetBytes(this.text);
+        }
+
+        public string text { get; internal set; }
+        public byte[] bytes { get; internal set; }
+    }
+
+    public static class Resources
+    {
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(Object));
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return Load(path, typeof(T)) as T;
+        }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (string.IsNullOrEmpty(path) || systemTypeInstance == null || !systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+            {
+                return null;
+            }
+            string full = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+            string dir = Path.GetDirectoryName(full);
+            string stem = Path.GetFileName(full);
+            if (string.IsNullOrEmpty(dir) || !Directory.Exists(dir))
+            {
+                return null;
+            }
+            string[] files = Directory.GetFiles(dir);
+            Array.Sort(files, StringComparer.Ordinal);
+            foreach (string file in files)
+            {
+                if (Path.GetFileNameWithoutExtension(file) == stem && !file.EndsWith(".meta", StringComparison.Ordinal))
+                {
+                    TextAsset asset = new TextAsset(File.ReadAllText(file));
+                    asset.bytes = File.ReadAllBytes(file);
+                    asset.name = stem;
+                    return asset;
+                }
+            }
+            return null;
+        }
+    }
+}
+
+namespace UnityEngine.Assertions
+{
+    public static class Assert
+    {
+    }
+}
