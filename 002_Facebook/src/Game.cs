@@ -122,7 +122,7 @@ public class Game : MonoBehaviour {
         this.levelUICamera.GetComponent<UICamera>().useTouch = true;
     }
 
-    void OnEnabled()
+    void OnEnable()
     {
         if (this.playerCamera != null)
             this.playerCamera.CreateRenderTexture(true);
