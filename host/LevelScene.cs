@@ -121,8 +121,8 @@ public static partial class Scenes
         target.ikController = ik;
         target.ball = ball;
         target.angleSpeed = 0;
-        target.defentForce = 3;
-        target.stopAtDistance = 2.5f;
+        target.defentForce = 15;
+        target.stopAtDistance = 2;
         return target;
     }
 }

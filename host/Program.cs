@@ -114,7 +114,7 @@ public static class Program
             Console.WriteLine(name + ": " + label.text);
         }
         if (Game.currentLevel != null)
-            Console.WriteLine("Score: " + Game.currentLevel.scorePlayer + " : " + Game.currentLevel.scoreKeeper);
+            Console.WriteLine("Level score: " + Game.currentLevel.scorePlayer + " : " + Game.currentLevel.scoreKeeper);
         if (Game.Current != null)
             Console.WriteLine("Options: quality " + Game.Current.optQuality + ", sound " + (Game.Current.optSoundEnabled ? "on" : "off"));
     }

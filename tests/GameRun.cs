@@ -18,6 +18,7 @@ static class GameRun
     public static string Start(bool keepPrefs, params string[] commands)
     {
         EngineHost.Reset();
+        UnityEngine.Random.InitState(1);
         if (!keepPrefs)
             PlayerPrefs.DeleteAll();
         Game.Current = null;

@@ -171,7 +171,7 @@ public class PlayerTouch
                 return 360-angle1 + angle2; 
 
             if (angle2>270 && angle1<90)
-                return -(360-angle2) +angle1;
+                return -(360-angle2 +angle1);
 
             return angle1 - angle2;
         }
@@ -805,7 +805,10 @@ public class Player : MonoBehaviour
                         {
 
                             if (!level.wasGoal)
+                            {
                                 level.scoreKeeper ++;
+                                level.levelAudio.miss = true;
+                            }
 
                             pt.Clear();
                             Reset();
