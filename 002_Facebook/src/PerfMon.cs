@@ -80,15 +80,19 @@ public class PerfMon : MonoBehaviour
         }
     }
 
-    void FixedOnUpdate()
+    void Update()
     {
         // A previous time of zero or less means no sample has been taken yet, so only the current
         // time is recorded.
         if (prevFrameTime > 0.0f)
         {
             float realtimeSinceStartup = Time.time;
-            float frameTime = (prevFrameTime - realtimeSinceStartup);
+            float frameTime = (realtimeSinceStartup - prevFrameTime);
             float cfps = 1.0f / frameTime;
+            AddFPS(realtimeSinceStartup, frameTime, cfps, Time.frameCount);
+            UpdateFPS();
+            if (infoText != null)
+                infoText.text = avgFPS.ToString("n2");
 
             prevFrameTime = realtimeSinceStartup;
         }

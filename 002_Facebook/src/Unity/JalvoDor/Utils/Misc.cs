@@ -276,8 +276,10 @@ namespace Unity.JalvoDor.Utils
             double intVal = 0.0;
             if (double.TryParse(fileName, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out intVal))
             {
-                
-
+                string path = GetPath(filePath);
+                long number = (long)intVal;
+                while (File.Exists(filePath = path + "\\" + number.ToString(filePattern)))
+                    ++number;
             }
             return filePath;
         }
@@ -315,7 +317,6 @@ namespace Unity.JalvoDor.Utils
                 }
 
                 cur += portion;
-                len -= portion;
             }
 
             return resStr;
@@ -385,8 +386,11 @@ namespace Unity.JalvoDor.Utils
             string res = string.Empty;
             int bitIndex = 0;
             
-            for (int i = 0; i < data.Length; ++i)
+            while (bitIndex < data.Length * 8)
             {
+                int i = bitIndex / 8;
+                int bits = (data[i] << 8) | (i + 1 < data.Length ? data[i + 1] : 0);
+                res += GetReadableCharByValue((byte)((bits >> (10 - bitIndex % 8)) & 0x3f));
                 bitIndex += 6;
             }
 
