@@ -65,20 +65,11 @@ public class EventDelegate
         public Parameter()
         {
         }
-
-        public Parameter(object value)
-        {
-            this.value = value;
-        }
     }
 
     public MonoBehaviour target;
     public string methodName;
     public Parameter[] parameters;
-
-    public EventDelegate()
-    {
-    }
 
     public EventDelegate(MonoBehaviour target, string methodName)
     {
@@ -219,7 +210,6 @@ public class UIScrollView : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-    public float cellWidth = 200f;
     public float cellHeight = 200f;
 
     public void AddChild(Transform t)

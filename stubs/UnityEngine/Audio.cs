@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool isPlaying { get; private set; }
 
         // As in Unity, a source that is not active and enabled does not play.

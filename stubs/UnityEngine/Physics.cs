@@ -1,5 +1,6 @@
 // Stand-in for Unity's physics (UnityEngine) for this project, not a physics engine: bodies fall
-// under gravity and move by their velocity; a body entering a trigger box sends OnTriggerEnter.
+// under gravity and move by their velocity; a body with a collider entering a trigger box sends
+// OnTriggerEnter.
 // There are no collisions.
 using System;
 using System.Collections.Generic;
@@ -196,7 +197,8 @@ namespace UnityEngine
                     continue;
                 foreach (Rigidbody rb in bodies)
                 {
-                    if (rb.destroyed || trigger.destroyed)
+                    Collider other = rb.GetComponent<Collider>();
+                    if (rb.destroyed || trigger.destroyed || other == null)
                         continue;
                     if (!trigger.Contains(rb.position))
                     {
@@ -204,7 +206,7 @@ namespace UnityEngine
                     }
                     else if (inside.Add((trigger, rb)))
                     {
-                        trigger.gameObject.SendMessage("OnTriggerEnter", rb.GetComponent<Collider>());
+                        trigger.gameObject.SendMessage("OnTriggerEnter", other);
                     }
                 }
             }

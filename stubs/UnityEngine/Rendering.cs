@@ -10,26 +10,20 @@ namespace UnityEngine
     public enum CameraClearFlags
     {
         Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
+        SolidColor = 2
     }
 
     [Flags]
     public enum DepthTextureMode
     {
         None = 0,
-        Depth = 1,
-        DepthNormals = 2
+        Depth = 1
     }
 
     public enum RenderTextureFormat
     {
         ARGB32 = 0,
-        Depth = 1,
-        ARGBHalf = 2,
-        Default = 7,
-        ARGBFloat = 11
+        Default = 7
     }
 
     public class Camera : Behaviour
@@ -124,29 +118,6 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (width <= 0 || height <= 0)
-            {
-                return new Color(0f, 0f, 0f, 0f);
-            }
-            x = Math.Clamp(x, 0, width - 1);
-            y = Math.Clamp(y, 0, height - 1);
-            return Pixels[y * width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height)
-            {
-                Pixels[y * width + x] = color;
-            }
-        }
-
-        public void Apply()
-        {
         }
 
         public void ReadPixels(Rect source, int destX, int destY)
@@ -252,30 +223,9 @@ namespace UnityEngine
         {
         }
 
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            floats = new Dictionary<string, float>(source.floats);
-            textures = new Dictionary<string, Texture>(source.textures);
-            colors = new Dictionary<string, Color>(source.colors);
-        }
-
-        public Shader shader { get; set; }
-
         private static string Key(int id)
         {
             return Shader.IdToName(id) ?? "#" + id.ToString(CultureInfo.InvariantCulture);
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            floats[name] = value;
         }
 
         public void SetFloat(int nameID, float value)
@@ -288,49 +238,14 @@ namespace UnityEngine
             return floats.TryGetValue(name, out float v) ? v : 0f;
         }
 
-        public float GetFloat(int nameID)
-        {
-            return GetFloat(Key(nameID));
-        }
-
-        public void SetTexture(string name, Texture value)
-        {
-            textures[name] = value;
-        }
-
         public void SetTexture(int nameID, Texture value)
         {
             textures[Key(nameID)] = value;
         }
 
-        public Texture GetTexture(string name)
-        {
-            return textures.TryGetValue(name, out Texture v) ? v : null;
-        }
-
-        public Texture GetTexture(int nameID)
-        {
-            return GetTexture(Key(nameID));
-        }
-
         public void SetColor(string name, Color value)
         {
             colors[name] = value;
-        }
-
-        public void SetColor(int nameID, Color value)
-        {
-            colors[Key(nameID)] = value;
-        }
-
-        public Color GetColor(string name)
-        {
-            return colors.TryGetValue(name, out Color v) ? v : new Color(0f, 0f, 0f, 0f);
-        }
-
-        public Color GetColor(int nameID)
-        {
-            return GetColor(Key(nameID));
         }
 
         public bool SetPass(int pass)
@@ -346,12 +261,6 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-
-        public Mesh sharedMesh
-        {
-            get { return mesh; }
-            set { mesh = value; }
-        }
     }
 
     public class Renderer : Component
@@ -381,8 +290,6 @@ namespace UnityEngine
     public static class GL
     {
         public const int LINES = 1;
-        public const int TRIANGLES = 4;
-        public const int QUADS = 7;
 
         public static void PushMatrix()
         {
@@ -412,10 +319,6 @@ namespace UnityEngine
         {
         }
 
-        public static void Vertex3(float x, float y, float z)
-        {
-        }
-
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor, float depth = 1f)
         {
             RenderTexture rt = RenderTexture.active;
@@ -428,11 +331,6 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest)
-        {
-            Blit(source, dest, null);
-        }
-
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1)
         {
             RenderTexture src = source as RenderTexture;
@@ -477,7 +375,6 @@ namespace UnityEngine
 
         public struct Particle
         {
-            public Vector3 position { get; set; }
         }
 
         public float duration { get; set; } = 5f;
@@ -496,12 +393,6 @@ namespace UnityEngine
         {
             playing = true;
             aliveUntil = Time.time + duration;
-        }
-
-        // Like Unity's default stop: emission ends, the live particle runs out its time.
-        public void Stop()
-        {
-            playing = false;
         }
 
         public int GetParticles(Particle[] particles)
@@ -529,33 +420,9 @@ namespace UnityEngine
             { "Level", 10 }
         };
 
-        public int value { get; set; }
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.value;
-        }
-
-        public static implicit operator LayerMask(int value)
-        {
-            return new LayerMask { value = value };
-        }
-
         public static int NameToLayer(string layerName)
         {
             return layerName != null && layers.TryGetValue(layerName, out int layer) ? layer : -1;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            foreach (KeyValuePair<string, int> kv in layers)
-            {
-                if (kv.Value == layer)
-                {
-                    return kv.Key;
-                }
-            }
-            return string.Empty;
         }
     }
 }
@@ -565,17 +432,13 @@ namespace UnityEngine.Rendering
     public enum ShadowCastingMode
     {
         Off = 0,
-        On = 1,
-        TwoSided = 2,
-        ShadowsOnly = 3
+        On = 1
     }
 
     public enum ReflectionProbeUsage
     {
         Off = 0,
-        BlendProbes = 1,
-        BlendProbesAndSkybox = 2,
-        Simple = 3
+        BlendProbes = 1
     }
 }
 

@@ -51,51 +51,26 @@ namespace UnityEngine
         {
             m_Type0 = requiredComponent;
         }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
     }
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52,
-        Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
-        A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105,
-        J = 106, K = 107, L = 108, M = 109, N = 110, O = 111, P = 112, Q = 113, R = 114,
-        S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
-        Delete = 127,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        F1 = 282, F2 = 283, F3 = 284, F4 = 285, F5 = 286, F6 = 287,
-        F7 = 288, F8 = 289, F9 = 290, F10 = 291, F11 = 292, F12 = 293,
-        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306,
-        RightAlt = 307, LeftAlt = 308,
-        Menu = 319,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+        F = 102,
+        M = 109, R = 114,
+        Menu = 319
     }
 
     public enum TouchPhase
     {
         Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
+        Ended = 3
     }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -107,13 +82,11 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; internal set; }
         public static float timeSinceLevelLoad { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float timeScale { get; internal set; } = 1f;
     }
 
     public static class Input
     {
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
         internal static readonly bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
         internal static Vector3 mousePos;
         internal static readonly List<Touch> touchList = new List<Touch>();
@@ -121,11 +94,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key)
         {
             return keysDown.Contains(key);
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return keysHeld.Contains(key) || keysDown.Contains(key);
         }
 
         public static bool GetMouseButtonDown(int button)
@@ -136,11 +104,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button)
         {
             return button >= 0 && button < 3 && (mouseHeld[button] || mouseDown[button]);
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return button >= 0 && button < 3 && mouseUp[button];
         }
 
         public static Vector3 mousePosition
@@ -157,30 +120,19 @@ namespace UnityEngine
         {
             get { return touchList.ToArray(); }
         }
-
-        public static Touch GetTouch(int index)
-        {
-            return touchList[index];
-        }
     }
 
     public static class Screen
     {
         public static int width { get; internal set; } = 1920;
         public static int height { get; internal set; } = 1080;
-        public static float dpi { get; internal set; } = 96f;
     }
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        LinuxPlayer = 13
     }
 
     public static class Application
@@ -190,19 +142,9 @@ namespace UnityEngine
         public static bool isEditor { get; internal set; }
         public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.LinuxPlayer;
 
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
         public static string dataPath
         {
             get { return AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar); }
-        }
-
-        public static string persistentDataPath
-        {
-            get { return Directory.GetCurrentDirectory(); }
         }
 
         public static void OpenURL(string url)
@@ -224,11 +166,7 @@ namespace UnityEngine
 
     public enum LogType
     {
-        Error = 0,
-        Assert = 1,
-        Warning = 2,
-        Log = 3,
-        Exception = 4
+        Log = 3
     }
 
     public interface ILogHandler
@@ -290,16 +228,6 @@ namespace UnityEngine
             logger.Log(LogType.Log, message);
         }
 
-        public static void LogWarning(object message)
-        {
-            logger.Log(LogType.Warning, message);
-        }
-
-        public static void LogError(object message)
-        {
-            logger.Log(LogType.Error, message);
-        }
-
         public static void LogException(Exception exception)
         {
             logger.LogException(exception);
@@ -339,16 +267,6 @@ namespace UnityEngine
             values = null;
         }
 
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static int GetInt(string key)
-        {
-            return GetInt(key, 0);
-        }
-
         public static int GetInt(string key, int defaultValue)
         {
             return Values.TryGetValue(key, out string s) && int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : defaultValue;
@@ -357,42 +275,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value)
         {
             Set(key, value.ToString(CultureInfo.InvariantCulture));
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return Values.TryGetValue(key, out string s) && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, value.ToString("R", CultureInfo.InvariantCulture));
-        }
-
-        public static string GetString(string key)
-        {
-            return GetString(key, string.Empty);
-        }
-
-        public static string GetString(string key, string defaultValue)
-        {
-            return Values.TryGetValue(key, out string s) ? s : defaultValue;
-        }
-
-        public static void SetString(string key, string value)
-        {
-            Set(key, value ?? string.Empty);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
         }
 
         public static void DeleteAll()
@@ -450,11 +332,6 @@ namespace UnityEngine
     {
         private static int level = 3;
 
-        public static string[] names
-        {
-            get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; }
-        }
-
         public static int GetQualityLevel()
         {
             return level;
@@ -473,11 +350,6 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset()
-            : this(string.Empty)
-        {
-        }
-
         public TextAsset(string text)
         {
             this.text = text ?? string.Empty;
