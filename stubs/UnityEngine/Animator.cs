@@ -17,8 +17,6 @@ namespace UnityEngine
         public int shortNameHash { get; internal set; }
         public int fullPathHash { get; internal set; }
         public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
-        public bool loop { get; internal set; }
 
         public bool IsName(string name)
         {
@@ -35,7 +33,6 @@ namespace UnityEngine
         float firedTo;
         bool firstStep;
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
         internal readonly Dictionary<AvatarIKGoal, Vector3> ikPositions = new Dictionary<AvatarIKGoal, Vector3>();
         internal readonly Dictionary<AvatarIKGoal, Quaternion> ikRotations = new Dictionary<AvatarIKGoal, Quaternion>();
@@ -109,8 +106,6 @@ namespace UnityEngine
                 shortNameHash = StringToHash(current.name),
                 fullPathHash = StringToHash("Base Layer." + current.name),
                 normalizedTime = time,
-                length = current.length,
-                loop = current.loop,
             };
         }
 
@@ -126,14 +121,8 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value)
         {
-            bools[name] = value;
             if (value)
                 Play(name, 0, 0);
-        }
-
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out bool v) && v;
         }
 
         public void SetTrigger(string name)

@@ -339,7 +339,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation = true;
     }
 }
 
@@ -359,11 +358,6 @@ namespace UnityEngine.SceneManagement
         {
             get { return SceneManager.loaded.Contains(name); }
         }
-
-        public bool IsValid()
-        {
-            return isLoaded;
-        }
     }
 
     // Scenes are built by the builders that the host registered; a load runs at the start of the
@@ -371,7 +365,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal static readonly List<string> loaded = new List<string>();
-        static string active = string.Empty;
 
         public static void LoadScene(string sceneName)
         {
@@ -395,17 +388,9 @@ namespace UnityEngine.SceneManagement
             return new Scene { name = sceneName };
         }
 
-        public static Scene GetActiveScene()
-        {
-            return new Scene { name = active };
-        }
-
         public static bool SetActiveScene(Scene scene)
         {
-            if (!scene.isLoaded)
-                return false;
-            active = scene.name;
-            return true;
+            return scene.isLoaded;
         }
     }
 }

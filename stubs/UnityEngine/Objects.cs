@@ -1,7 +1,6 @@
 // Stand-in for Unity's scene objects (UnityEngine) for this project, not the engine: objects,
 // game objects with their components, behaviours and the transform hierarchy.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -96,10 +95,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
         public int layer;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
@@ -201,20 +196,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string t)
-        {
-            return tag == t;
-        }
-
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in Engine.objects)
-            {
-                if (go.name == name && go.activeInHierarchy)
-                    return go;
-            }
-            return null;
-        }
     }
 
     public class Component : Object
@@ -248,24 +229,9 @@ namespace UnityEngine
             return go.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
-        }
-
-        public Component GetComponent(string type)
-        {
-            return go.GetComponent(type);
-        }
-
         public void SendMessage(string methodName, object value = null)
         {
             go.SendMessage(methodName, value);
-        }
-
-        public bool CompareTag(string t)
-        {
-            return go.tag == t;
         }
     }
 
@@ -331,7 +297,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Vector3 localPos;
         Quaternion localRot = Quaternion.identity;
@@ -374,12 +340,6 @@ namespace UnityEngine
             set { localRot = par is null ? Usable(value) : Quaternion.Inverse(par.rotation) * Usable(value); }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 localEulerAngles
         {
             get { return localRot.eulerAngles; }
@@ -389,16 +349,6 @@ namespace UnityEngine
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
         }
 
         public Transform parent
@@ -451,11 +401,6 @@ namespace UnityEngine
             return Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale);
         }
 
-        public Vector3 TransformVector(Vector3 v)
-        {
-            return rotation * Vector3.Scale(lossyScale, v);
-        }
-
         public Vector3 InverseTransformVector(Vector3 v)
         {
             return Divide(Quaternion.Inverse(rotation) * v, lossyScale);
@@ -481,26 +426,6 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers)
         {
             localRot = Usable(localRot * Quaternion.Euler(eulers));
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
-            Rotate(new Vector3(x, y, z));
-        }
-
-        public Transform Find(string childName)
-        {
-            foreach (Transform t in children)
-            {
-                if (t.name == childName)
-                    return t;
-            }
-            return null;
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToArray().GetEnumerator();
         }
 
         internal void Detach()

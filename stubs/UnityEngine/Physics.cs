@@ -2,7 +2,6 @@
 // under gravity and move by their velocity; a body with a collider entering a trigger box sends
 // OnTriggerEnter.
 // There are no collisions.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,29 +11,16 @@ namespace UnityEngine
         Force = 0,
         Impulse = 1,
         VelocityChange = 2,
-        Acceleration = 5,
     }
 
     public enum RigidbodyInterpolation
     {
         None = 0,
-        Interpolate = 1,
-        Extrapolate = 2,
     }
 
-    [Flags]
     public enum RigidbodyConstraints
     {
         None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126,
     }
 
     public struct Bounds
@@ -46,11 +32,6 @@ namespace UnityEngine
         {
             this.center = center;
             this.size = size;
-        }
-
-        public Vector3 extents
-        {
-            get { return size * 0.5f; }
         }
 
         public bool Contains(Vector3 point)
@@ -100,8 +81,6 @@ namespace UnityEngine
             {
                 case ForceMode.Force:
                     return v / mass * Time.fixedDeltaTime;
-                case ForceMode.Acceleration:
-                    return v * Time.fixedDeltaTime;
                 case ForceMode.Impulse:
                     return v / mass;
                 default:
@@ -148,28 +127,16 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
     }
 
     public class Collision
     {
         public Collider collider;
-        public Vector3 relativeVelocity;
 
         public GameObject gameObject
         {
             get { return collider.gameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return collider.transform; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return collider.GetComponent<Rigidbody>(); }
         }
     }
 
