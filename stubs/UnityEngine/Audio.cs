@@ -37,11 +37,6 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip clip)
         {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
             if (!isActiveAndEnabled)
             {
                 return;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's rendering types (UnityEngine) for this project, not the engine: nothing is drawn; only pixel buffers, stored values and a few mappings do real work.
+// Stand-in for Unity's rendering types (UnityEngine) for this project, not the engine: nothing is drawn (GL and Graphics.Blit do nothing); only texture pixel buffers, stored values and a few mappings do real work.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -321,11 +321,6 @@ namespace UnityEngine
 
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor, float depth = 1f)
         {
-            RenderTexture rt = RenderTexture.active;
-            if (clearColor && rt != null)
-            {
-                Array.Fill(rt.Pixels, backgroundColor);
-            }
         }
     }
 
@@ -333,15 +328,6 @@ namespace UnityEngine
     {
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1)
         {
-            RenderTexture src = source as RenderTexture;
-            if (src == null || dest == null || ReferenceEquals(src, dest))
-            {
-                return;
-            }
-            if (src.width == dest.width && src.height == dest.height)
-            {
-                Array.Copy(src.Pixels, dest.Pixels, dest.Pixels.Length);
-            }
         }
     }
 
