@@ -64,6 +64,7 @@ public static partial class Scenes
         keeper.headBone = Obj("Head", keeperAvatar.transform, 0, 1.7f, 0).transform;
         keeper.defCentereAdjust = new Vector3(0, 1, 0);
         keeper.defendDurationAdd = 0.5f;
+        keeper.minDefZ = 0;
         keeper.leftHandTarget = HandTarget("LeftHandTarget", levelObj.transform, -0.5f, keeper, keeperIK, ball);
         keeper.rightHandTarget = HandTarget("RightHandTarget", levelObj.transform, 0.5f, keeper, keeperIK, ball);
         keeper.rightHandTarget.notifyStopDefending = true;
@@ -115,6 +116,7 @@ public static partial class Scenes
         Rigidbody rb = go.AddComponent<Rigidbody>();
         rb.isKinematic = true;
         rb.useGravity = false;
+        go.AddComponent<SphereCollider>().radius = 0.12f;
         KeeperHandTarget target = go.AddComponent<KeeperHandTarget>();
         target.keeper = keeper;
         target.rightHand = x > 0;
@@ -123,6 +125,8 @@ public static partial class Scenes
         target.angleSpeed = 0;
         target.defentForce = 15;
         target.stopAtDistance = 2;
+        target.defendAtDistanceMin = 1.6f;
+        target.defendAtDistanceMax = 1.9f;
         return target;
     }
 }

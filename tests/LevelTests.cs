@@ -6,6 +6,7 @@ public class LevelTests
 {
     const string Straight = "swipe 960 200 960 500 960 800";
     const string Side = "swipe 960 200 1400 300 1800 400";
+    const string Corner = "swipe 960 200 1030 550 1100 900";
 
     static Level InLevel()
     {
@@ -57,7 +58,7 @@ public class LevelTests
     public void AGoalScoresForThePlayerAndAMissForTheKeeper()
     {
         Level level = InLevel();
-        string o = GameRun.Run(Straight, "wait 1.5", "show");
+        string o = GameRun.Run(Corner, "wait 1.5", "show");
         Assert.Contains("Goal collision: Ball", o);
         Assert.Contains("Score: 1 : 0", o);
         Assert.True(level.goalAnimator.gameObject.activeSelf);
@@ -78,12 +79,27 @@ public class LevelTests
     }
 
     [Fact]
+    public void AShotAtTheKeeperIsSavedByTheHandsAndScoresForTheKeeper()
+    {
+        Level level = InLevel();
+        Ball ball = level.player.ball.GetComponent<Ball>();
+        string o = GameRun.Run(Straight, "wait 1.5");
+        Assert.Contains("Do Defend...", o);
+        Assert.True(ball.collided);
+        Assert.True(ball.keeperHit);
+        o += GameRun.Run("wait 2", "show");
+        Assert.DoesNotContain("Goal collision", o);
+        Assert.Contains("Score: 0 : 1", o);
+        Assert.Contains("Miss", Played(level.levelAudio));
+    }
+
+    [Fact]
     public void TheKeeperReachesForANearBallDivesAndResetsOnR()
     {
         Level level = InLevel();
         Keeper keeper = level.keeper;
         Vector3 handStart = keeper.rightHandTarget.transform.position;
-        string o = GameRun.Run(Straight, "wait 1");
+        string o = GameRun.Run(Straight, "wait 1.2");
         Assert.Contains("Do Defend...", o);
         Assert.True(keeper.isDefending);
         Assert.True(keeper.playerAnimator.GetLayerWeight(1) > 0);
@@ -104,7 +120,7 @@ public class LevelTests
         Level level = InLevel();
         level.scorePlayer = 19;
         level.scoreKeeper = 7;
-        string o = GameRun.Run(Straight, "wait 1.5", "show");
+        string o = GameRun.Run(Corner, "wait 1.5", "show");
         Assert.Contains("EndScore: 20 : 07", o);
         Assert.True(Game.Current.scoreWidget.gameObject.activeSelf);
         Assert.DoesNotContain("Player Shoot", GameRun.Run("wait 3", Straight, "wait 1"));
@@ -120,7 +136,7 @@ public class LevelTests
     public void FSharesTheScore()
     {
         InLevel();
-        string o = GameRun.Run(Straight, "wait 1.5", "key F");
+        string o = GameRun.Run(Corner, "wait 1.5", "key F");
         Assert.Equal("Share: http://studio.example/android_talsavel.html | TALSAVEL Polo Rezultat 1:0 | TALSAVEL Polo Rezultat 1:0 | http://studio.example/imgs/1891/1/s04.png", Facebook.Unity.FB.LastShare);
         Assert.Contains(Facebook.Unity.FB.LastShare, o);
     }

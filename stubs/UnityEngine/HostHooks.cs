@@ -117,6 +117,7 @@ namespace UnityEngine
             Engine.pendingLoads.Clear();
             SceneManager.loaded.Clear();
             Physics.inside.Clear();
+            Physics.touching.Clear();
             Time.time = 0;
             Time.frameCount = 0;
             Input.keysDown.Clear();

@@ -1,7 +1,9 @@
 // Stand-in for Unity's physics (UnityEngine) for this project, not a physics engine: bodies fall
 // under gravity and move by their velocity; a body with a collider entering a trigger box sends
-// OnTriggerEnter.
-// There are no collisions.
+// OnTriggerEnter; a moving body's sphere that comes to touch another solid sphere bounces off it
+// (a velocity into it is reflected about the line between the centres where they first touch) and
+// sends OnCollisionEnter, once per contact.
+// There are no other contacts: no boxes, friction, mass or spin exchange.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -46,10 +48,22 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public float mass = 1;
-        public bool isKinematic;
+        bool kinematic;
         public bool useGravity = true;
         public RigidbodyInterpolation interpolation;
         public RigidbodyConstraints constraints;
+
+        // As in Unity, a body that turns kinematic stops.
+        public bool isKinematic
+        {
+            get { return kinematic; }
+            set
+            {
+                kinematic = value;
+                if (value)
+                    velocity = angularVelocity = Vector3.zero;
+            }
+        }
 
         public Vector3 position
         {
@@ -63,9 +77,10 @@ namespace UnityEngine
             set { transform.rotation = value; }
         }
 
+        // As in Unity, a force that is not a finite number is ignored.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            if (!isKinematic)
+            if (!isKinematic && float.IsFinite(force.x + force.y + force.z))
                 velocity += Change(force, mode);
         }
 
@@ -144,19 +159,55 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         internal static readonly HashSet<(Collider, Rigidbody)> inside = new HashSet<(Collider, Rigidbody)>();
+        internal static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         internal static void Step(float dt)
         {
             Rigidbody[] bodies = Object.FindObjectsOfType<Rigidbody>();
+            var from = new Dictionary<Transform, Vector3>();
             foreach (Rigidbody rb in bodies)
             {
                 if (rb.isKinematic)
                     continue;
+                from[rb.transform] = rb.position;
                 if (rb.useGravity)
                     rb.velocity += gravity * dt;
                 rb.position += rb.velocity * dt;
                 if (rb.angularVelocity.sqrMagnitude > 0)
                     rb.rotation = Quaternion.AngleAxis(rb.angularVelocity.magnitude * dt * Mathf.Rad2Deg, rb.angularVelocity) * rb.rotation;
+            }
+            SphereCollider[] spheres = Object.FindObjectsOfType<SphereCollider>();
+            foreach (Rigidbody rb in bodies)
+            {
+                SphereCollider a = rb.GetComponent<SphereCollider>();
+                if (rb.isKinematic || a == null || !a.enabled || a.isTrigger)
+                    continue;
+                foreach (SphereCollider b in spheres)
+                {
+                    if (b == a || !b.enabled || b.isTrigger)
+                        continue;
+                    // The first moment in the step that the two spheres touch, so a fast ball can't
+                    // pass through.
+                    Vector3 start = from[a.transform] - (from.TryGetValue(b.transform, out Vector3 p) ? p : b.transform.position);
+                    Vector3 path = a.transform.position - b.transform.position - start;
+                    float reach = a.radius + b.radius;
+                    float along = Vector3.Dot(start, path);
+                    float gap = start.sqrMagnitude - reach * reach;
+                    float disc = along * along - path.sqrMagnitude * gap;
+                    float t = gap <= 0 ? 0 : disc < 0 || along >= 0 ? 2 : (-along - Mathf.Sqrt(disc)) / path.sqrMagnitude;
+                    if (t > 1)
+                    {
+                        touching.Remove((a, b));
+                    }
+                    else if (touching.Add((a, b)))
+                    {
+                        Vector3 n = (start + path * t).normalized;
+                        float into = Vector3.Dot(rb.velocity, n);
+                        if (into < 0)
+                            rb.velocity -= n * (2 * into);
+                        rb.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = b });
+                    }
+                }
             }
             foreach (Collider trigger in Object.FindObjectsOfType<Collider>())
             {
