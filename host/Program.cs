@@ -30,7 +30,8 @@ public static class Program
             return;
         string rest = string.Join(" ", words.Skip(1));
         float[] numbers = words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0).ToArray();
-        switch (words[0])
+        int needs = words[0] == "wait" ? 1 : words[0] == "tap" ? 2 : 0;
+        switch (numbers.Length < needs ? "usage" : words[0])
         {
             case "wait":
                 EngineHost.Run(numbers[0]);
@@ -44,7 +45,12 @@ public static class Program
                     button.SendMessage("OnClick");
                 break;
             case "key":
-                EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+                if (!Enum.TryParse(rest, true, out KeyCode key))
+                {
+                    Console.WriteLine("No key " + rest);
+                    break;
+                }
+                EngineHost.PressKey(key);
                 EngineHost.Frame();
                 break;
             case "swipe":
@@ -68,12 +74,22 @@ public static class Program
                 EngineHost.Frame();
                 break;
             case "select":
-                UIPopupList popup = Active<UIPopupList>().First(p => p.name == words[1]);
-                popup.value = string.Join(" ", words.Skip(2));
+                string listName = words.Skip(1).FirstOrDefault();
+                string item = string.Join(" ", words.Skip(2));
+                UIPopupList popup = Active<UIPopupList>().FirstOrDefault(p => p.name == listName);
+                if (popup == null)
+                    Console.WriteLine("No list " + listName);
+                else if (!popup.items.Contains(item))
+                    Console.WriteLine("No item " + item);
+                else
+                    popup.value = item;
                 break;
             case "toggle":
-                UIToggle toggle = Active<UIToggle>().First(p => p.name == rest);
-                toggle.value = !toggle.value;
+                UIToggle toggle = Active<UIToggle>().FirstOrDefault(p => p.name == rest);
+                if (toggle == null)
+                    Console.WriteLine("No toggle " + rest);
+                else
+                    toggle.value = !toggle.value;
                 break;
             case "show":
                 Show();

@@ -84,6 +84,11 @@ public class MenuTests
         Assert.Contains("QualityLabel: High", output);
         Assert.True(Object.FindObjectsOfType<MenuOptions>().Single().soundToggle.value);
 
+        output = GameRun.Run("select Quality Nonsense", "show");
+        Assert.Contains("No item Nonsense", output);
+        Assert.Contains("QualityLabel: High", output);
+        Assert.Contains("Options: quality 2, sound on", output);
+
         output = GameRun.Run("select Quality Low", "toggle Sound", "show");
         Assert.Contains("QualityLabel: Low", output);
         Assert.Contains("Options: quality 0, sound off", output);
