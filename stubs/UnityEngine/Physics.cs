@@ -176,15 +176,15 @@ namespace UnityEngine
                 if (rb.angularVelocity.sqrMagnitude > 0)
                     rb.rotation = Quaternion.AngleAxis(rb.angularVelocity.magnitude * dt * Mathf.Rad2Deg, rb.angularVelocity) * rb.rotation;
             }
-            SphereCollider[] spheres = Object.FindObjectsOfType<SphereCollider>();
+            Collider[] colliders = Object.FindObjectsOfType<Collider>();
             foreach (Rigidbody rb in bodies)
             {
                 SphereCollider a = rb.GetComponent<SphereCollider>();
                 if (rb.isKinematic || a == null || !a.enabled || a.isTrigger)
                     continue;
-                foreach (SphereCollider b in spheres)
+                foreach (Collider other in colliders)
                 {
-                    if (b == a || !b.enabled || b.isTrigger)
+                    if (!(other is SphereCollider b) || b == a || !b.enabled || b.isTrigger)
                         continue;
                     // The first moment in the step that the two spheres touch, so a fast ball can't
                     // pass through.
@@ -209,7 +209,7 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (Collider trigger in Object.FindObjectsOfType<Collider>())
+            foreach (Collider trigger in colliders)
             {
                 if (!trigger.isTrigger || !trigger.enabled)
                     continue;
