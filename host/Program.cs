@@ -46,12 +46,12 @@ public static class Program
                 break;
             case "key":
                 if (!Enum.TryParse(rest, true, out KeyCode key))
-                {
                     Console.WriteLine("No key " + rest);
-                    break;
+                else
+                {
+                    EngineHost.PressKey(key);
+                    EngineHost.Frame();
                 }
-                EngineHost.PressKey(key);
-                EngineHost.Frame();
                 break;
             case "swipe":
                 for (int i = 0; i + 1 < numbers.Length; i += 2)
