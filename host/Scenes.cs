@@ -106,6 +106,8 @@ public static partial class Scenes
         MenuContainer container = containerObj.AddComponent<MenuContainer>();
         Animator menuAnim = containerObj.AddComponent<Animator>();
         container.animator = menuAnim;
+        container.showState = "Show";
+        container.hideState = "Hide";
         menu.mainMenu = container;
         menu.mainLabel = Label("Title", containerObj.transform, string.Empty);
         menu.closeButtonWidget = Button("Close", containerObj.transform, menu, "OnCloseClick").GetComponent<UILabel>();

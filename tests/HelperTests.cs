@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -143,9 +142,8 @@ public class HelperTests
         GameObject keeperObject = new GameObject("Keeper");
         keeperObject.SetActive(false);
         Keeper keeper = keeperObject.AddComponent<Keeper>();
-        keeper.isDefending = true;
-        // Nothing in Keeper clears onDefendDone, so a dive's "Done" only lands with it cleared here.
-        typeof(Keeper).GetField("onDefendDone", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(keeper, false);
+        keeper.ballRigidBody = keeperObject.AddComponent<Rigidbody>();
+        keeper.DoDefend();
         GameObject avatar = new GameObject("Avatar");
         avatar.SetActive(false);
         PlayerIKController controller = avatar.AddComponent<PlayerIKController>();
@@ -175,22 +173,24 @@ public class HelperTests
         Animator anim = panel.AddComponent<Animator>();
         MenuContainer menu = panel.AddComponent<MenuContainer>();
         menu.animator = anim;
-        EngineHost.State(anim, "Show", 0.5f).Event(1, "StateChanged", "Show:Main");
-        EngineHost.State(anim, "Hide", 0.5f).Event(1, "StateChanged", "Hide:Main");
+        menu.showState = "PanelIn";
+        menu.hideState = "PanelOut";
+        EngineHost.State(anim, "PanelIn", 0.5f).Event(1, "StateChanged", "Show:Main");
+        EngineHost.State(anim, "PanelOut", 0.5f).Event(1, "StateChanged", "Hide:Main");
         int told = 0;
         menu.OnStateChanged += sender => told++;
         panel.SetActive(true);
         menu.visible = false;
         EngineHost.Frame();
         menu.Show(true);
-        Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("Hide"));
+        Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("PanelOut"));
         Assert.False(menu.visible);
         EngineHost.Run(0.6f);
         Assert.Equal("Hide:Main", menu.lastState);
         Assert.Equal(1, told);
         menu.Show(true);
         EngineHost.Frame();
-        Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("Show"));
+        Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("PanelIn"));
     }
 
     static UILabel[] Labels(params string[] texts)
@@ -241,6 +241,8 @@ public class HelperTests
         Assert.Equal(40, lines.Length);
         Assert.Equal("line 5", lines[0]);
         Assert.Equal("line 44", lines[39]);
+        Debug.LogException(new System.Exception("Net torn"));
+        Assert.EndsWith("Net torn\n", label.text);
     }
 
     [Fact]

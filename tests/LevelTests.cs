@@ -31,6 +31,10 @@ public class LevelTests
         Assert.Equal(level.player.handBone.position, level.player.ball.position);
         Assert.Equal(level.player.camTarget, Game.Current.playerCamera.GetComponent<LookAtObject>().targetObject);
         Assert.Equal(Game.Current.playerCamera.GetComponent<Camera>(), level.water.camera);
+        level.player.positionAdjust = new Vector3(0.1f, 0, 0);
+        level.player.handBone.localRotation = Quaternion.Euler(0, 90, 0);
+        GameRun.Run("wait 0.1");
+        Assert.True(level.player.handBone.position + new Vector3(0, 0, -0.1f) == level.player.ball.position);
         Assert.True(level.player.ball.GetComponent<Ball>().splash.isPlaying);
     }
 
@@ -47,8 +51,14 @@ public class LevelTests
         Assert.False(level.player.ball.isKinematic);
         Assert.True(level.player.ball.velocity.z > 5);
 
-        o = GameRun.Run("wait 4", Side, "wait 0.3");
+        o = GameRun.Run("wait 4", Side);
+        level.player.afterCurveX = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
+        o += GameRun.Run("wait 0.3");
         Assert.Contains("Player Shoot", o);
+        Assert.Contains("Length: 0.58, Speed: 1.72", o);
+        float bendVelocity = level.player.ball.velocity.x;
+        GameRun.Run("wait 0.1");
+        Assert.NotEqual(bendVelocity, level.player.ball.velocity.x);
         Assert.DoesNotContain("After Angle: 0.00", o);
         Assert.Contains("Torque:", o);
         Assert.NotEqual(Vector3.zero, level.player.ball.angularVelocity);
@@ -148,6 +158,7 @@ public class LevelTests
         string o = GameRun.Run("key M", "wait 2", "show");
         Assert.Contains("Level visible: false", o);
         Assert.Contains("Title: MENU", o);
+        Assert.All(Game.Current.mainMenu.clubsMenuList.items, i => Assert.True(i.widget != null));
         Assert.False(level.gameObject.activeSelf);
         Assert.False(level.player.canShoot);
         Assert.Equal(0, level.levelAudio.volume);

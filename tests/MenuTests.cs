@@ -21,6 +21,11 @@ public class MenuTests
         Assert.DoesNotContain("Title:", output);
         Assert.False(Menu.gameObject.activeSelf);
 
+        // Frames that step past the last tenth of a clip at once, as at a low frame rate.
+        GameRun.Start("wait 7");
+        Menu.mainMenu.GetComponent<Animator>().speed = 7;
+        Assert.Contains("Hide:Clubs", GameRun.Run("click Clubs", "wait 1", "key Escape", "wait 1"));
+
         output = GameRun.Start("wait 7", "click Exit", "wait 1");
         Assert.Contains("Application quit...", output);
         Assert.True(EngineHost.QuitRequested);

@@ -21,6 +21,7 @@ public class UtilsTests
         Assert.Equal(2, Misc.PhaseValue(-1, 3));
         Assert.Equal(32, Misc.SizeForResolution(37.6f));
         Assert.Equal(-8, Misc.SizeForResolution(-13f));
+        Assert.Equal(3 * Conv.PI14, Conv.PI34, 5);
     }
 
     [Fact]
@@ -94,6 +95,8 @@ public class UtilsTests
         Assert.True(packed.Length < data.Length);
         Assert.Equal(data, Misc.DataDecomp(packed));
         Assert.Equal("Gol! Gol! Gol! 20:07", Misc.StringDecomp(Misc.StringComp("Gol! Gol! Gol! 20:07")));
+        string goals = string.Concat(Enumerable.Repeat("Gol! ", 1000));
+        Assert.Equal(goals, Misc.StringDecomp(Misc.StringComp(goals)));
     }
 
     [Fact]

@@ -131,7 +131,7 @@ public class Game : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
 	{
-        if (Input.GetKeyDown(KeyCode.F))
+        if (Input.GetKeyDown(KeyCode.F) && currentLevel != null)
         {
             OnDijeliClick();
         }
@@ -167,7 +167,8 @@ public class Game : MonoBehaviour {
                     if (currentLevel != null)
                         currentLevel.player.canShoot = false;
                     Game.Current.GetComponent<Animator>().Play("LevelFadeOut", 0, 0f);
-                    currentLevel.levelAudio.FadeOut();
+                    if (currentLevel != null)
+                        currentLevel.levelAudio.FadeOut();
                 }
 
                 this.mainMenu.gameObject.SetActive(true);

@@ -78,6 +78,7 @@ public class Keeper : MonoBehaviour
 		Debug.Log ("Ball Velocity: " + ballRigidBody.velocity.magnitude.ToString ("n2"));
 		cddAdd = Misc.MapValue(Misc.LimitValue(ballRigidBody.velocity.magnitude,5,15),5,15,1,0) * defendDurationAdd;
 		isDefending = true;
+		onDefendDone = false;
 		defendStartTime = Time.time;
 
 	}

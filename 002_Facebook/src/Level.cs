@@ -186,7 +186,7 @@ public class Level : MonoBehaviour {
 			water.textureSize = 1024;
 			break;
 		}
-		water.enabled = false;
+		water.enabled = true;
 	}
 
 	private bool TestMenuClickPos(Vector2 spos)

@@ -16,12 +16,9 @@ public class LogLabel : MonoBehaviour, ILogHandler {
 	
 	}
 
-	/// <summary>
-	/// Only the first argument is shown, so a message with no arguments throws.
-	/// </summary>
 	public void LogFormat (LogType logType, UnityEngine.Object context, string format, params System.Object[] args) {
 		 
-		label.text += args [0].ToString () + "\n";
+		label.text += string.Format (format, args) + "\n";
 		nlines ++;
 		// Keeps at most 40 lines by dropping the first line each time one is added.
 		if (nlines > 40) {
@@ -34,6 +31,6 @@ public class LogLabel : MonoBehaviour, ILogHandler {
 	}
 
 	public void LogException (Exception exception, UnityEngine.Object context) {
-		
+		LogFormat (LogType.Exception, context, "{0}", exception);
 	}
 }

@@ -51,12 +51,12 @@ public class MenuContainer : MonoBehaviour
             if (!visible)
             {
                 inAnimation = true;
-                animator.Play("Hide", 0, 0f);
+                animator.Play(hideState, 0, 0f);
             }
             else
             {
                 inAnimation = true;
-                animator.Play("Show", 0, 0f);
+                animator.Play(showState, 0, 0f);
             }
         }
 

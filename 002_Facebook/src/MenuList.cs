@@ -96,7 +96,7 @@ public class MenuList : MonoBehaviour {
 			
 			BoxCollider itemCollider = menuItem.GetComponent<BoxCollider>();
 			if(itemCollider != null) {
-				size.y += itemCollider.bounds.size.y;
+				size.y += itemCollider.size.y * Mathf.Abs(menuItem.transform.localScale.y);
 			}
 			else {
 				size.y += Mathf.Abs(menuItem.transform.localScale.y);

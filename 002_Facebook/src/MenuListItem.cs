@@ -11,8 +11,8 @@ public class MenuListItem : MonoBehaviour {
 	public	UILabel			label;
 	public	UILabel			labelInfo;
 	
-	void OnDisable() {
-		// Destroys only the widget component, not the item's GameObject.
+	void OnDestroy() {
+		// Destroys the item's widget along with the item.
 		Destroy(this.widget);
 	}
 }

@@ -418,9 +418,7 @@ public class MenuMain : MonoBehaviour {
 			// "7.3.1990"; other values are shown unchanged.
 			System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(iValue, @"(\d\d\d\d)\-(\d\d)\-(\d\d)");
 			
-			// Groups.Count is 4 even when the match fails, but the converted empty strings never
-			// pass the range check below.
-			if(m.Groups.Count == 4) {
+			if(m.Success) {
 				int y = System.Convert.ToInt32(m.Groups[1].Value);
 				int month = System.Convert.ToInt32(m.Groups[2].Value);
 				int d = System.Convert.ToInt32(m.Groups[3].Value);
@@ -563,8 +561,11 @@ public class MenuMain : MonoBehaviour {
 			AnimatorStateInfo aniInfo = this.mmAn.GetCurrentAnimatorStateInfo(0);
 			
 			// An animation counts as finished once past 90% of its length; a state hash equal to
-			// the last finished one is not counted again.
-			if(aniInfo.shortNameHash != this.prevAnimHash && aniInfo.normalizedTime > 0.9f && aniInfo.normalizedTime < 1.0f) {
+			// the last finished one is not counted again until that state is seen running anew.
+			if(aniInfo.normalizedTime <= 0.9f) {
+				this.prevAnimHash = -1;
+			}
+			else if(aniInfo.shortNameHash != this.prevAnimHash) {
 				this.prevAnimHash = aniInfo.shortNameHash;
 				this.inAnimation = false;
 			}

@@ -534,7 +534,10 @@ public class PlayerTouch
 
                 if (cutIndex>0)
                 {
-                    shootSpeed = shootLength / (positions[cutIndex].time - positions[0].time);
+                    float cutLength = 0;
+                    for (int i=0;i<cutIndex;i++)
+                        cutLength += positions[i].length;
+                    shootSpeed = cutLength / screenLength / (positions[cutIndex].time - positions[0].time);
 
                     shootDirection = positions[cutIndex].pos - positions[0].pos;
                     shootDirection.Normalize();
@@ -779,12 +782,12 @@ public class Player : MonoBehaviour
                     float dt = Time.time - ballReleaseTime;
                     if (dt < pt.afterLength * 2 && !b.collided)
                     {
-                        ball.AddForce( afterDir * afterCurveX.Evaluate( (pt.afterLength*2) / dt) * 50 * pt.afterLength, ForceMode.Force);
+                        ball.AddForce( afterDir * afterCurveX.Evaluate( dt / (pt.afterLength*2)) * 50 * pt.afterLength, ForceMode.Force);
                     }
                 }
 
             // positionAdjust is in hand-bone space, and the hold point never goes below minY.
-            Vector3 posAdjust = handBone.InverseTransformVector(positionAdjust);
+            Vector3 posAdjust = handBone.TransformVector(positionAdjust);
             Vector3 hPos = handBone.position + posAdjust;
             if (hPos.y < minY)
             {
@@ -841,7 +844,7 @@ public class Player : MonoBehaviour
             ball.isKinematic = true;
             
             
-            Vector3 ad = handBone.InverseTransformVector(positionAdjust);
+            Vector3 ad = handBone.TransformVector(positionAdjust);
             Vector3 hPos = handBone.position + ad;
             if (hPos.y < minY)
             {
@@ -967,14 +970,13 @@ public class Player : MonoBehaviour
                         characterAnimator.transform.rotation = avatar.startRotation;
                         ball.interpolation = RigidbodyInterpolation.None;
 
-                        Vector3 ad = handBone.InverseTransformVector(positionAdjust);
+                        Vector3 ad = handBone.TransformVector(positionAdjust);
                         Vector3 hPos = handBone.position + ad;
                         if (hPos.y < minY)
                         {
                             hPos.y = minY;
                         }
                         ball.position = hPos;
-                        ball.position = handBone.position;
 
                         ball.velocity = Vector3.zero;
                         ball.angularVelocity = Vector3.zero;
@@ -1016,7 +1018,7 @@ public class Player : MonoBehaviour
 
                     ball.interpolation = RigidbodyInterpolation.None;
 
-                    Vector3 ad = handBone.InverseTransformVector(positionAdjust);
+                    Vector3 ad = handBone.TransformVector(positionAdjust);
                     Vector3 hPos = handBone.position + ad;
                     if (hPos.y < minY)
                     {

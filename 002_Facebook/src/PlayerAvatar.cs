@@ -90,8 +90,6 @@ public class PlayerAvatar : MonoBehaviour
     /// </summary>
     void FixedUpdate()
         {
-            // The else branch clears ballOnHand on every step, so with ballPosMaster at 1 this
-            // alternates between the two branches.
             if (ballPosMaster == 1 && !player.ballOnHand)
             {
                 player.ball.constraints = RigidbodyConstraints.None;
@@ -101,7 +99,7 @@ public class PlayerAvatar : MonoBehaviour
                 player.ball.angularVelocity = Vector3.zero;
                 player.ballOnHand = true;
             }
-            else
+            else if (ballPosMaster != 1)
             {
                 player.ballOnHand = false;
                 
@@ -112,7 +110,7 @@ public class PlayerAvatar : MonoBehaviour
                 player.ball.velocity = Vector3.zero;
                 player.ball.angularVelocity = Vector3.zero;
                 player.ball.constraints = RigidbodyConstraints.None;
-                Vector3 posAdjust2 = player.handBone.InverseTransformVector(player.positionAdjust);
+                Vector3 posAdjust2 = player.handBone.TransformVector(player.positionAdjust);
                 Vector3 hPos = player.handBone.position + posAdjust2;
 
 

@@ -401,9 +401,9 @@ namespace UnityEngine
             return Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale);
         }
 
-        public Vector3 InverseTransformVector(Vector3 v)
+        public Vector3 TransformVector(Vector3 v)
         {
-            return Divide(Quaternion.Inverse(rotation) * v, lossyScale);
+            return rotation * Vector3.Scale(lossyScale, v);
         }
 
         public void LookAt(Transform target)

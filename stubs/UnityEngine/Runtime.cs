@@ -166,7 +166,8 @@ namespace UnityEngine
 
     public enum LogType
     {
-        Log = 3
+        Log = 3,
+        Exception = 4
     }
 
     public interface ILogHandler

@@ -21,7 +21,7 @@ namespace Unity.JalvoDor.Utils
         public const float PI = 3.14159265f;
         public const float PI12 = 1.57079633f;
         public const float PI14 = 0.785398163f;
-        public const float PI34 = 4.712388979f;
+        public const float PI34 = 2.35619449f;
         public const float PI2 = 6.28318531f;
 
         public static byte[] SingleData(float v)

@@ -431,8 +431,7 @@ namespace Unity.JalvoDor.Utils
         }
 
         /// <summary>
-        /// The decompressed size must not exceed data.Length + 1000 bytes, the size of buf. Any
-        /// further bytes are not read.
+        /// Reads the decompressed data a buffer of data.Length + 1000 bytes at a time.
         /// </summary>
         public static byte[] DataDecomp(byte[] data)
         {
@@ -442,13 +441,13 @@ namespace Unity.JalvoDor.Utils
 
             byte[] buf = new byte[output.Length + 1000];
 
-            int i = ReadAllBytesFromStream(stream, buf);
-
-            byte[] res = new byte[i];
-            Array.Copy(buf, res, i);
+            var res = new System.IO.MemoryStream();
+            int i;
+            while ((i = ReadAllBytesFromStream(stream, buf)) > 0)
+                res.Write(buf, 0, i);
 
             buf = null;
-            return res;
+            return res.ToArray();
         }
 
         /// <summary>
@@ -632,8 +631,8 @@ namespace Unity.JalvoDor.Utils
         public static string GetTimeString(long dsTime, string msFormat, string valFormat, bool useHours, float msFactor)
         {
             string timeString = string.Empty;
-            long secs = (long)(dsTime * 0.0000001f);
-            long ms = (long)(dsTime * 0.0001f) - secs * 1000;
+            long secs = dsTime / 10000000;
+            long ms = dsTime / 10000 - secs * 1000;
 
             long mins = 0;
             long hours = 0;
