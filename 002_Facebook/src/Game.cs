@@ -164,11 +164,12 @@ public class Game : MonoBehaviour {
                 // and its audio fade out.
                 if (this.mainMenu.gameObject.activeSelf == false)
                 {
-                    if (currentLevel != null)
-                        currentLevel.player.canShoot = false;
                     Game.Current.GetComponent<Animator>().Play("LevelFadeOut", 0, 0f);
                     if (currentLevel != null)
+                    {
+                        currentLevel.player.canShoot = false;
                         currentLevel.levelAudio.FadeOut();
+                    }
                 }
 
                 this.mainMenu.gameObject.SetActive(true);

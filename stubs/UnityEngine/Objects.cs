@@ -393,7 +393,7 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            return position + rotation * Vector3.Scale(lossyScale, p);
+            return position + TransformVector(p);
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
