@@ -148,7 +148,7 @@ public class PlayerTouch
                 {
                     PlayerTouchPos pt2 = positions[i+1];
 
-                    pout.pos = (Vector2)Misc.MapValue(pos, pt.relPos, pt.relPosTo, (Vector3)pt.pos, (Vector3)pt2.pos);
+                    pout.pos = Misc.MapValue(pos, pt.relPos, pt.relPosTo, pt.pos, pt2.pos);
                     pout.angle = Misc.MapValue(pos, pt.relPos, pt.relPosTo, pt.angle, pt2.angle);
                     pout.angleDiff = Misc.MapValue(pos, pt.relPos, pt.relPosTo, pt.angleDiff, pt2.angleDiff);
                     pout.velocity = Misc.MapValue(pos, pt.relPos, pt.relPosTo, pt.velocity, pt2.velocity);
@@ -457,7 +457,7 @@ public class PlayerTouch
                 float time;
 
                 PlayerTouchPos pt2 = positions[cutEndIndex];
-                curve.AddKey(0, (float)Misc.MapValue( pt2.angleDiff, min, max, 0, 1) );
+                curve.AddKey(0, Misc.MapValue( pt2.angleDiff, min, max, 0, 1) );
                 
                 for (int i=cutEndIndex+1; i<positions.Count-1; i++)
                 {
@@ -467,7 +467,7 @@ public class PlayerTouch
 
                     compLen += pt.length;
                     
-                    curve.AddKey(time, (float)Misc.MapValue( pt.angleDiff, min, max, 0, 1) );
+                    curve.AddKey(time, Misc.MapValue( pt.angleDiff, min, max, 0, 1) );
                 }
 
                 
@@ -895,7 +895,7 @@ public class Player : MonoBehaviour
 
             // Swipe speed 2..4 maps to animation speed 3..5, so faster swipes play the throw
             // faster.
-            anSpeed = Misc.MapValue((float)pt.shootSpeed, 2, 4, 3, 5);
+            anSpeed = Misc.MapValue(pt.shootSpeed, 2, 4, 3, 5);
 
             currentAnSpeed = anSpeed;
 

@@ -287,7 +287,7 @@ public class PlayerCamera : MonoBehaviour
             // Height keeps the screen aspect; for a 1920x1080 screen and minRes 1280, height is
             // sized from 1280 / 1.777 = 720.
             texWidth = minRes;
-            texHeight = Unity.JalvoDor.Utils.Misc.SizeForResolution(texWidth / ((float)Screen.width / (float)Screen.height));
+            texHeight = Unity.JalvoDor.Utils.Misc.SizeForResolution(texWidth / ((float)Screen.width / Screen.height));
         }
 
         //test if we need to recreate textures
@@ -337,7 +337,7 @@ public class PlayerCamera : MonoBehaviour
         if (camObj != null)
         {
             // The quad is scaled to the screen aspect at height 10, e.g. 16:9 gives 17.78 by 10.
-            camObj.transform.localScale = new Vector3((((float)Screen.width) / ((float)Screen.height)) * 10, 10, 1);
+            camObj.transform.localScale = new Vector3(((float)Screen.width / Screen.height) * 10, 10, 1);
 
             //revert camera settings
             cam.tag = "Untagged";

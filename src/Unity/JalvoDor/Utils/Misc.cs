@@ -59,7 +59,7 @@ namespace Unity.JalvoDor.Utils
         /// </summary>
         public static Vector3 InterpolateFromVectorArray(float pos, ref Vector3[] values)
         {
-            int start = (int)(Mathf.Floor((float)(values.Length - 1) * pos));
+            int start = (int)(Mathf.Floor((values.Length - 1) * pos));
             int end = start + 1;
             
             // At pos 1 (or above), the last segment is used with pt clamped to 1, so the result is
@@ -70,9 +70,9 @@ namespace Unity.JalvoDor.Utils
                 start = end - 1;
             }
 
-            float t = 1.0f / (float)(values.Length - 1);
+            float t = 1.0f / (values.Length - 1);
 
-            float pt = MapValue(pos, (float)start * t, (float)end * t, 0.0f, 1.0f);
+            float pt = MapValue(pos, start * t, end * t, 0.0f, 1.0f);
 
             Vector3 sVec = values[start];
             Vector3 eVec = values[end];
@@ -89,7 +89,7 @@ namespace Unity.JalvoDor.Utils
         /// </summary>
         public static float InterpolateFromArray(float pos, ref float[] values)
         {
-            int start = (int)(Mathf.Floor((float)(values.Length - 1) * pos));
+            int start = (int)(Mathf.Floor((values.Length - 1) * pos));
             int end = start + 1;
 
             if (end >= values.Length)
@@ -98,9 +98,9 @@ namespace Unity.JalvoDor.Utils
                 start = end - 1;
             }
 
-            float t = 1.0f / (float)(values.Length - 1);
+            float t = 1.0f / (values.Length - 1);
 
-            float pt = MapValue(pos, (float)start * t, (float)end * t, 0.0f, 1.0f);
+            float pt = MapValue(pos, start * t, end * t, 0.0f, 1.0f);
 
             float sVal = values[start];
             float eVal = values[end];
@@ -771,7 +771,7 @@ namespace Unity.JalvoDor.Utils
             {
                 return true;
             }
-            if (val == (object)DBNull.Value)
+            if (val == DBNull.Value)
             {
                 return true;
             }
