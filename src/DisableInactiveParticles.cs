@@ -14,6 +14,6 @@ public class DisableInactiveParticles : MonoBehaviour
 	void LateUpdate ()
 	{
 		// One slot is enough because the count only shows whether any particle is alive.
-		GetComponent<ParticleSystemRenderer> ().enabled = (GetComponent<ParticleSystem> ().GetParticles (unused) > 0) ? true : false;
+		GetComponent<ParticleSystemRenderer> ().enabled = GetComponent<ParticleSystem> ().GetParticles (unused) > 0;
 	}
 }

@@ -108,7 +108,7 @@ public class Game : MonoBehaviour {
         Debug.Log("Options Load...");
         // When nothing is saved, quality defaults to 2 and sound defaults to on.
         this.optQuality = PlayerPrefs.GetInt("Quality", 2);
-        this.optSoundEnabled = PlayerPrefs.GetInt("SoundEnabled", 1)==1?true:false;
+        this.optSoundEnabled = PlayerPrefs.GetInt("SoundEnabled", 1) == 1;
         this.audio.OptChanged();
     }
 

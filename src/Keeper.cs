@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using System;
 using Unity.JalvoDor.Utils;
 [ExecuteInEditMode]
@@ -162,7 +161,6 @@ public class Keeper : MonoBehaviour
 			DoReset ();
 		}
 	}
-	static Dictionary<string,int> da;
 	public void AnimEvent(Animator anim, string name)
 	{
 		switch (name)

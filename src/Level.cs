@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -29,9 +28,7 @@ public class Level : MonoBehaviour {
 	/// Shows the score as "player : keeper" and ends the round once either side reaches 20.
 	/// </summary>
 	public void UpdateScore () {
-		string s = string.Empty;
-		s += scorePlayer + " : " + scoreKeeper;
-		Game.Current.scoreLabel.text = s;
+		Game.Current.scoreLabel.text = scorePlayer + " : " + scoreKeeper;
 		Debug.Log ("Update Score...");
 		if (Game.Current.levelUI.gameObject.activeSelf) {
 			Game.Current.levelUI.gameObject.SetActive (true);
@@ -49,8 +46,6 @@ public class Level : MonoBehaviour {
 			daljeAction = string.Empty;
 		}
 	}
-
-	static Dictionary<string, int> dj;
 
 	internal string daljeAction = string.Empty;
 	Vector3 orPlayerPos;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Reflection.Emit;
 
 using Unity.JalvoDor.Utils;
 using Assets.Scripts.Data;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Reflection.Emit;
 
 using Unity.JalvoDor.Utils;
 using Unity.JalvoDor.UIData;
@@ -317,13 +316,8 @@ public class MenuMain : MonoBehaviour {
 
 		selClub = data.FindClub(club);
 
-		Color clubColor = Color.gray;
-		// Color takes components in the 0..1 range, so these values clamp to white; both defaults
-		// are overwritten from selClub anyway.
-		Color clubColorHover = new Color(150, 150, 150);
-		
-		clubColor = selClub.color;
-		clubColorHover = selClub.colorLight;
+		Color clubColor = selClub.color;
+		Color clubColorHover = selClub.colorLight;
 
 		foreach(UISprite clubColorSprite in clubColorSprites) {
 			clubColorSprite.color = clubColor;
@@ -386,8 +380,7 @@ public class MenuMain : MonoBehaviour {
 		UILabelTyper labelTyper = this.playerInfoMenuList.listTitleLabel.GetComponent<UILabelTyper>();
 		if(labelTyper != null) {
 			labelTyper.position = 0.0f;
-			string swn = player.props["name"];
-			labelTyper.orText = swn;
+			labelTyper.orText = player.props["name"];
 		}
 		else {
 			this.playerInfoMenuList.listTitleLabel.text = player.props["name"];

@@ -205,8 +205,6 @@ public class PlayerTouch
                     // follows.
                     pt2.length = Vector2.Distance(pos2, pos);
                     float angle = GetAngle(pos2, pos);
-                    positions[positions.Count - 1].angle = angle;
-
                     pt2.angle = angle;
                     pt.angle = angle;
 
@@ -226,8 +224,6 @@ public class PlayerTouch
                     PlayerTouchPos pt3 = positions[positions.Count - 2];
 
                     pt2.angleDiff = GetAngleDiff(pt3.angle, pt2.angle);
-
-                    pt3.angleDiff = pt3.angleDiff;
                 }
             }
 
@@ -431,7 +427,6 @@ public class PlayerTouch
                 AnimationCurve curve = new AnimationCurve();
                 AnimationCurve curve2 = new AnimationCurve();
 
-                float totalLen = 0;
                 float min = 0;
                 float max = 0;
 
@@ -443,8 +438,6 @@ public class PlayerTouch
                 {
                     PlayerTouchPos pt = positions[i];
 
-                    totalLen += pt.length;
-
                     if (pt.angleDiff > max)
                         max = pt.angleDiff;
 
@@ -453,7 +446,6 @@ public class PlayerTouch
                 }
                 
 
-                float compLen = 0;
                 float time;
 
                 PlayerTouchPos pt2 = positions[cutEndIndex];
@@ -465,8 +457,6 @@ public class PlayerTouch
 
                     time = (pt.relPos - timeOffset) / timeLen;
 
-                    compLen += pt.length;
-                    
                     curve.AddKey(time, Misc.MapValue( pt.angleDiff, min, max, 0, 1) );
                 }
 
@@ -701,7 +691,6 @@ public class Player : MonoBehaviour
     private bool ballReleased = false;
     private float ballReleaseTime;
 
-    static Dictionary<string, int> db;
     public float shootStrength = 1;
 
     public bool rightHanded = true;
@@ -935,7 +924,7 @@ public class Player : MonoBehaviour
             {
                 Vector3 torqueDir = Quaternion.AngleAxis(pt.afterAngle, Vector3.up) * Vector3.back;
                 Debug.Log ("Torque: " + torqueDir);
-                ball.AddTorque( Quaternion.AngleAxis(pt.afterAngle, Vector3.up) * Vector3.back * 2000, ForceMode.Impulse);
+                ball.AddTorque( torqueDir * 2000, ForceMode.Impulse);
             }
         }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 /// <summary>
 /// Moves the ball along an animated transform while the level animation plays, using ballPosMaster
 /// to blend toward the hand.
@@ -18,7 +17,6 @@ public class PlayerAvatar : MonoBehaviour
     public Transform ballAnimTransform;
     public Transform camAnimTransform;
 
-    static Dictionary<string, int> dd;
     
 
 
@@ -103,15 +101,13 @@ public class PlayerAvatar : MonoBehaviour
             {
                 player.ballOnHand = false;
                 
-                Vector3 posAdjust = player.handBone.position + player.positionAdjust;
-
                 player.ball.isKinematic = true;
                 player.ball.useGravity = false;
                 player.ball.velocity = Vector3.zero;
                 player.ball.angularVelocity = Vector3.zero;
                 player.ball.constraints = RigidbodyConstraints.None;
-                Vector3 posAdjust2 = player.handBone.TransformVector(player.positionAdjust);
-                Vector3 hPos = player.handBone.position + posAdjust2;
+                Vector3 posAdjust = player.handBone.TransformVector(player.positionAdjust);
+                Vector3 hPos = player.handBone.position + posAdjust;
 
 
                 hPos = Vector3.Lerp(ballAnimTransform.position, hPos, ballPosMaster);

@@ -73,9 +73,9 @@ namespace Assets.Scripts.Data
 			XmlDocument xml = new XmlDocument();
 			xml.LoadXml(data);
 	
-			XmlElement base1 = (XmlElement)xml["data"]["clubs"];
+			XmlElement clubsElement = (XmlElement)xml["data"]["clubs"];
 			// Every child of clubs must be an element, or the cast fails.
-			foreach(XmlElement cd in base1.ChildNodes)
+			foreach(XmlElement cd in clubsElement.ChildNodes)
 			{
 				Club club = new Club();
 				club.props.Add ("name", cd.Attributes["club_name"].Value);
@@ -115,8 +115,8 @@ namespace Assets.Scripts.Data
 				}
 			}
 	
-			XmlElement base2 = (XmlElement)xml["data"]["langs"];
-			foreach(XmlElement cd in base2.ChildNodes)
+			XmlElement langsElement = (XmlElement)xml["data"]["langs"];
+			foreach(XmlElement cd in langsElement.ChildNodes)
 			{
 				Lang lang = new Lang();
 				langs.Add(cd.Attributes["name"].Value,lang);
